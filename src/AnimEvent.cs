@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class AnimEvent : MonoBehaviour 
+{
+    public float Damage;
+    public float ImpactForce;
+
+	/// <summary>
+	/// Called by name from an animation event, so it takes no arguments and reads its damage and
+	/// force from this component.
+	/// </summary>
+	void Shoot()
+    {
+        Entity mEntity = Game.FindInParents<Entity>(gameObject);
+
+        Entity target = Game.Instance.FindTarget(mEntity);
+
+        SoundMgr.Instance.PlaySFX(SoundID.Shoot);
+
+        // The shot sound plays even when no target is found.
+        if (target == null)
+            return;
+        
+        RaycastHit2D hit;
+
+        float y = Game.Instance.GetMidPoint(mEntity.gameObject, target.gameObject);
+
+        Vector2 from = new Vector2(mEntity.transform.position.x, y);
+        Vector2 to = from + mEntity.Facing * 100.0f;
+
+        Debug.DrawLine(from, to, Color.red);
+
+        // Hits the first collider on zombie, player or default layers within 100 units, so a wall
+        // in between blocks the shot.
+        hit = Physics2D.Linecast(from, to, Game.ZombieMask | Game.PlayerMask | Game.DefaultMask );
+
+        Entity t_Entity  = null;
+        if (hit.collider != null)
+        {
+            t_Entity = hit.collider.GetComponent<Entity>();
+        }
+
+        if (t_Entity != null)
+        {
+            float damage = Damage;
+
+            if (t_Entity.gameObject.layer == LayerMask.NameToLayer("Zombie"))
+            {
+                // Zombies take a fifth of the damage, e.g. Damage 10 deals 2.
+                damage *= 0.2f;
+            }
+
+            t_Entity.DoDamage(mEntity, damage);
+            SoundMgr.Instance.PlaySFX(SoundID.Hit);
+
+            Vector2 impactForce = mEntity.Facing * ImpactForce;
+
+            Vector2 position = t_Entity.transform.position;
+            position += Vector2.up;
+
+
+            // Force is applied at the ray's hit point, so an off-centre hit can also spin the
+            // body.
+            t_Entity.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(impactForce, hit.point);
+        } 
+
+        return;
+    }
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Applies the sprites of the current outfit to the in-world player. Each piece can come from a
+/// different outfit.
+/// </summary>
+public class OutfitSwitcher : MonoBehaviour
+{
+    public SpriteRenderer Head;
+    public SpriteRenderer Mouth;
+    public SpriteRenderer EyeLeft;
+    public SpriteRenderer EyeRight;
+    public SpriteRenderer HandLeft;
+    public SpriteRenderer HandRight;
+    public SpriteRenderer FootLeft;
+    public SpriteRenderer FootRight;
+    public SpriteRenderer Body;
+
+	// Use this for initialization
+	void Start ()
+    {
+        LoadOutfit();
+	}
+
+    public void LoadOutfit()
+    {
+        int id = -1;
+        Outfit temp = null;
+
+        id = Game.Instance.CurOutfit.Head;
+        // A negative id leaves that piece's current sprites unchanged. The id is used as an index
+        // into OutfitList, so it must be less than its length.
+        if (id >= 0)
+        {
+            temp = Game.Instance.OutfitList[id];
+            Head.sprite = temp.Head;
+            Mouth.sprite = temp.Mouth;
+            EyeLeft.sprite = temp.Eye;
+            EyeRight.sprite = temp.Eye;
+        }
+
+        id = Game.Instance.CurOutfit.Hands;
+        if (id >= 0)
+        {
+            temp = Game.Instance.OutfitList[id];
+            HandLeft.sprite = temp.Hand;
+            HandRight.sprite = temp.Hand;
+        }
+
+        id = Game.Instance.CurOutfit.Feet;
+        if (id >= 0)
+        {
+            temp = Game.Instance.OutfitList[id];
+            FootLeft.sprite = temp.Foot;
+            FootRight.sprite = temp.Foot;
+        }
+
+        id = Game.Instance.CurOutfit.Body;
+        if (id >= 0)
+        {
+            temp = Game.Instance.OutfitList[id];
+            Body.sprite = temp.Body;
+        }
+    }
+}
