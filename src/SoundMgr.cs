@@ -21,7 +21,7 @@ public enum SoundID
 	DoorClose,
 	DoorOpen,
 	Lock,
-	Music,
+	MusicOSTOne,
 	Jump,
 	Cash
 }
