@@ -68,7 +68,8 @@ public class MenuTests : Play
         Do("click Main OnOptionButton", "slide MusicSlider 0.3", "slide SoundSlider 0.4");
         Assert.Equal(0.3f, Obj("BackGroundMusic").GetComponent<AudioSource>().volume);
         Assert.Contains("play Button at 0.4", Printed);
-        Do("click Options OnBackButton");
+        Do("click Options OnMusicLink", "click Options OnBackButton");
+        Assert.Contains("open http://www.playonloop.com", Printed);
         Assert.Equal("Main", Panel);
         Restart();
         ToMenu();
