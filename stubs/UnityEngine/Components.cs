@@ -15,7 +15,7 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetTrigger(string name)
         {

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float time => Engine.frame * deltaTime;
     }
 
-    public enum KeyCode { None, A, D, W, Space, Return, Escape, KeypadEnter, UpArrow, LeftArrow, RightArrow }
+    public enum KeyCode { A, D, W, Space, Return, Escape, KeypadEnter, UpArrow, LeftArrow, RightArrow }
 
     public static class Input
     {
