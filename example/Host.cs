@@ -107,8 +107,9 @@ public static class Host
             Entity entity = g.GetComponent<Entity>();
             Door door = g.GetComponent<Door>();
             LevelButton level = g.GetComponent<LevelButton>();
-            if (g.GetComponent<Text>() != null && g.GetComponent<Text>().enabled)
-                screen.AppendLine("  text " + g.name + ": " + g.GetComponent<Text>().text);
+            Text text = g.GetComponent<Text>();
+            if (text != null && text.enabled)
+                screen.AppendLine("  text " + g.name + ": " + text.text);
             if (level != null)
                 screen.AppendLine("  level " + level.Label.text + (g.GetComponent<Button>().interactable ? "" : " locked") + (level.Treasure.gameObject.activeSelf ? " treasure" : ""));
             else if (g.name.EndsWith("Window") || g.name.EndsWith("Button") || g.name == "MenuEnemy" || g.name == "Treasure")

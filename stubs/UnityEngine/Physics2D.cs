@@ -18,10 +18,10 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
-                    if (t.GetComponent<Rigidbody2D>() != null)
-                        return t.GetComponent<Rigidbody2D>();
-                return null;
+                Rigidbody2D found = null;
+                for (Transform t = transform; found == null && t != null; t = t.parent)
+                    found = t.GetComponent<Rigidbody2D>();
+                return found;
             }
         }
 
@@ -161,8 +161,11 @@ namespace UnityEngine
             now = new HashSet<(Collider2D, Collider2D)>();
             foreach (Collider2D t in colliders.Where(c => c.isTrigger))
                 foreach (Collider2D c in colliders.Where(c => !c.isTrigger && c.body != t.body))
-                    if (Depth(t, c).x > 0 && Depth(t, c).y > 0)
+                {
+                    Vector2 depth = Depth(t, c);
+                    if (depth.x > 0 && depth.y > 0)
                         now.Add((t, c));
+                }
             foreach (var pair in now.Concat(overlapping.Except(now)).ToArray())
             {
                 string message = !now.Contains(pair) ? "OnTriggerExit2D" : overlapping.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
