@@ -58,8 +58,18 @@ public class LevelTests : Play
         Assert.True(turned);
         Assert.InRange(zombie.transform.position.x, 12.75f, 15);
 
-        Place("Human1", zombie.transform.position.x - 0.8f);
+        Place("Human1", zombie.transform.position.x - 0.3f);
         Assert.Equal(15, zombie.Attack);
+        float side = At("Human1").x - zombie.transform.position.x;
+        bool crossed = false;
+        for (int i = 0; i < 60; i++)
+        {
+            Do("frames 1");
+            crossed |= (At("Human1").x - zombie.transform.position.x) * side < 0;
+        }
+        Assert.True(crossed);
+        Assert.Equal(67.5f, Ent("Human1").Health);
+        Assert.Equal(67.5f, zombie.Health);
         zombie.DoDamage(null, 1000);
         Do("frames 2");
         Assert.Equal("Dead", LayerMask.LayerToName(zombie.gameObject.layer));
@@ -89,8 +99,10 @@ public class LevelTests : Play
         zombie.DoDamage(null, 1000);
         Do("frames 2");
         Assert.Equal("Dead", LayerMask.LayerToName(zombie.gameObject.layer));
-        Assert.InRange(At("Player").x - zombie.transform.position.x, -1, 1);
         Assert.True(Obj("Player").GetComponent<PlayerControls>().enabled);
+        Do("frames 20");
+        Assert.Equal(zombie.transform.position.x, At("Player").x, 1);
+        Assert.Equal(100, Ent("Player").Health);
     }
 
     [Fact]

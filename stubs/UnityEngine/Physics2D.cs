@@ -115,10 +115,12 @@ namespace UnityEngine
             }
 
             // Each body is pushed out of what it overlaps along the shallower axis, and loses the
-            // velocity into it; resting on something also stops it sliding.
+            // velocity into it; resting on something also stops it sliding. Two bodies meet only
+            // as the layer settings allow (LayerMask.BodiesMeet).
             var contacts = new Dictionary<(Collider2D, Collider2D), ContactPoint2D>();
             foreach (Collider2D a in colliders.Where(c => !c.isTrigger && c.body != null))
-                foreach (Collider2D b in colliders.Where(c => !c.isTrigger && c.body != a.body))
+                foreach (Collider2D b in colliders.Where(c => !c.isTrigger && c.body != a.body
+                    && (c.body == null || LayerMask.BodiesMeet(a.gameObject.layer, c.gameObject.layer))))
                 {
                     Vector2 depth = Depth(a, b);
                     if (depth.x <= 0 || depth.y <= 0 || contacts.ContainsKey((b, a)))

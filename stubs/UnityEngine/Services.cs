@@ -87,5 +87,12 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
         public static string LayerToName(int layer) => names[layer];
+
+        /// <summary>The project's layer settings: a Dead body meets no other body, a Zombie body no Zombie or Player body.</summary>
+        internal static bool BodiesMeet(int a, int b)
+        {
+            int dead = NameToLayer("Dead"), zombie = NameToLayer("Zombie"), player = NameToLayer("Player");
+            return a != dead && b != dead && !(a == zombie && (b == zombie || b == player)) && !(b == zombie && a == player);
+        }
     }
 }
