@@ -82,19 +82,25 @@ public static class Host
         return Engine.Objects.Where(g => g.name == parts[0] && g.activeInHierarchy).ElementAtOrDefault(index);
     }
 
-    /// <summary>What a UI click does: the method on the named object, unless its Button is not interactable.</summary>
+    /// <summary>
+    /// What a UI click does: the method on the named object, unless its Button is not interactable
+    /// or the button that the scene wires to that method is missing or not shown.
+    /// </summary>
     public static void Click(string target, string method)
     {
         GameObject go = Find(target);
-        if (go == null)
-            Console.WriteLine("no active " + target);
+        string missing = go == null ? target : null;
+        if (go != null && Scenes.Buttons.TryGetValue((go, method), out var wired) && !wired.buttons.Any(b => b != null && b.activeInHierarchy))
+            missing = wired.name;
+        if (missing != null)
+            Console.WriteLine("no active " + missing);
         else if (go.GetComponent<Button>() == null || go.GetComponent<Button>().interactable)
             go.SendMessage(method);
     }
 
     /// <summary>
     /// The scene and open panel, the visible texts, the windows and buttons that are shown, the
-    /// action menu, the entities and the doors.
+    /// action menu, the entities with their health bars and the doors.
     /// </summary>
     public static string Show()
     {
@@ -107,6 +113,7 @@ public static class Host
             Entity entity = g.GetComponent<Entity>();
             Door door = g.GetComponent<Door>();
             LevelButton level = g.GetComponent<LevelButton>();
+            UIHealthBar bar = g.GetComponent<UIHealthBar>();
             Text text = g.GetComponent<Text>();
             if (text != null && text.enabled)
                 screen.AppendLine("  text " + g.name + ": " + text.text);
@@ -123,6 +130,8 @@ public static class Host
                 screen.AppendLine("  ActionMenu " + Game.Instance.LeftActionImage.sprite?.name);
             if (entity != null)
                 screen.AppendLine("  " + g.name + " at " + (Vector2)g.transform.position + " health " + entity.Health + "/" + entity.MaxHealth + ", " + LayerMask.LayerToName(g.layer) + (entity.inDark ? ", in the dark" : ""));
+            if (bar != null && bar.HealthBar.enabled)
+                screen.AppendLine("  " + g.name + " at " + (Vector2)g.transform.localPosition + " fill " + bar.Fill.fillAmount + (bar.PowerLevel > 0 ? " power " + bar.PowerLevel : ""));
             if (door != null)
                 screen.AppendLine("  " + g.name + " " + door.GetState() + ", height " + (g.GetComponent<BoxCollider2D>().size.y * g.transform.localScale.y).ToString("0.00"));
         }

@@ -12,6 +12,10 @@ public static class Scenes
     /// <summary>What each slider's change event calls, as the scene would wire it.</summary>
     public static readonly Dictionary<Slider, Action> SliderEvents = new Dictionary<Slider, Action>();
 
+    /// <summary>The button objects that the scene wires to each panel method that has one, by field name.</summary>
+    public static readonly Dictionary<(GameObject panel, string method), (string name, GameObject[] buttons)> Buttons =
+        new Dictionary<(GameObject panel, string method), (string name, GameObject[] buttons)>();
+
     public static void Register()
     {
         Engine.AddScene("Splash", Splash);
@@ -38,6 +42,8 @@ public static class Scenes
         main.Player = player;
         main.Enemy = Make("MenuEnemy");
         Fill(main);
+        Wire(main, ("GoogleButton", "OnGoogleButton"), ("PlayButton", "OnLevelButton"), ("OptionButton", "OnOptionButton"),
+            ("StoreButton", "OnStoreButton"), ("AdButton", "OnAdButton"));
 
         MenuLevelSelect levels = Panel<MenuLevelSelect>(menu, "Levels");
         levels.Grid = Make("Grid", levels.transform).transform;
@@ -53,9 +59,9 @@ public static class Scenes
         // The menu's store has no Next or Restart: that is how it knows it is not in a level.
         MenuStore store = Panel<MenuStore>(menu, "Store");
         store.OutfitSwitch = Dressed(Make("StorePlayer", store.transform));
-        Fill(store, "NextButton", "RestartButton");
+        WireStore(Fill(store, "NextButton", "RestartButton"));
 
-        Fill(Panel<MenuReward>(menu, "Reward"));
+        Wire(Fill(Panel<MenuReward>(menu, "Reward")), ("ActionButton", "OnGameContinue"));
         Panel<MenuAd>(menu, "Ad");
     }
 
@@ -134,14 +140,14 @@ public static class Scenes
         MenuMgr menu = Make<MenuMgr>("MenuMgr", canvas);
         MenuGame play = Panel<MenuGame>(menu, "Game");
         play.AdButtons = new[] { Make("AdButton", play.transform) };
-        Fill(play);
+        Wire(Fill(play), ("NextWindow", "OnNext"), ("AdButtons", "OnAdButton"));
         Make<Text>("TreasureCount", play.transform).gameObject.AddComponent<TreasureCounter>();
         Make("Panel1", menu.transform).tag = "TagMenu";
         Make("Panel2", menu.transform).tag = "TagMenu";
         MenuStore store = Panel<MenuStore>(menu, "Store");
         store.OutfitSwitch = player.GetComponent<OutfitSwitcher>();
-        Fill(store);
-        Fill(Panel<MenuReward>(menu, "Reward"));
+        WireStore(Fill(store));
+        Wire(Fill(Panel<MenuReward>(menu, "Reward")), ("ActionButton", "OnGameContinue"));
         Panel<MenuAd>(menu, "Ad");
     }
 
@@ -149,6 +155,7 @@ public static class Scenes
     static Game Basics()
     {
         SliderEvents.Clear();
+        Buttons.Clear();
         SoundMgr sound = Make<SoundMgr>("SoundMgr");
         sound.SFXList = Enum.GetNames(typeof(SoundID)).Select(n => new AudioClip { name = n }).ToArray();
         sound.Sounds = new List<GameObject>();
@@ -222,6 +229,25 @@ public static class Scenes
                 f.SetValue(owner, typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(f.FieldType).Invoke(Make(f.Name, owner.transform), null));
         }
         return owner;
+    }
+
+    static void WireStore(MenuStore store)
+    {
+        foreach (string piece in new[] { "Head", "Body", "Hands", "Feet" })
+            Wire(store, (piece + "UseButton", "On" + piece + "Button"), (piece + "BuyButton", "On" + piece + "BuyButton"));
+        Wire(store, ("NextButton", "OnNext"), ("RestartButton", "OnRestart"), ("BackButton", "OnBackButton"));
+    }
+
+    /// <summary>Records the button object (or objects) in each field as the one that carries the method.</summary>
+    static T Wire<T>(T panel, params (string button, string method)[] links) where T : Component
+    {
+        foreach (var (button, method) in links)
+        {
+            object value = typeof(T).GetField(button).GetValue(panel);
+            GameObject[] buttons = value as GameObject[] ?? new[] { value as GameObject };
+            Buttons[(panel.gameObject, method)] = (buttons[0]?.name ?? button, buttons);
+        }
+        return panel;
     }
 
     static OutfitSwitcher Dressed(GameObject body)

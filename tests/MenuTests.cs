@@ -90,6 +90,8 @@ public class MenuTests : Play
         Assert.Contains("text Title: Pirate", Screen);
         Assert.Contains("text Money: 600", Screen);
         Assert.Contains("HeadBuyButton", Screen);
+        Do("click Store OnHeadButton");
+        Assert.Contains("StorePlayer wears own", Screen);
 
         Do("click Store OnLeftButton", "click Store OnHeadBuyButton", "click Store OnHeadButton");
         Assert.Contains("text Money: 100", Screen);
@@ -128,6 +130,9 @@ public class MenuTests : Play
     [Fact]
     public void RewardBanksCappedCoinsUsesATreasureAndContinuesToTheStore()
     {
+        ToMenu();
+        Do("click Main OnAdButton");
+        Assert.Equal("Main", Panel);
         Saved(("m", "999999900"), ("tc", "2"), ("ht", "t"));
         ToLevel();
         Assert.Contains("AdButton", Screen);
