@@ -12,7 +12,7 @@ public static class Scenes
     /// <summary>What each slider's change event calls, as the scene would wire it.</summary>
     public static readonly Dictionary<Slider, Action> SliderEvents = new Dictionary<Slider, Action>();
 
-    /// <summary>The button objects that the scene wires to each panel method that has one, by field name.</summary>
+    /// <summary>The button objects that the scene wires to each panel method that has one, and the name a click reports when none is shown.</summary>
     public static readonly Dictionary<(GameObject panel, string method), (string name, GameObject[] buttons)> Buttons =
         new Dictionary<(GameObject panel, string method), (string name, GameObject[] buttons)>();
 
