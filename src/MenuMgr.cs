@@ -80,13 +80,12 @@ public class MenuMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// GetKey fires on every frame the key is held, not just the first, so one long press can
-    /// repeat the action.
+    /// GetKeyDown fires only on the first frame the key is held, so one long press acts once.
     /// </summary>
     void Update()
     {
         // On android this the back button.
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             // When we are in the main menu close out the game.
             if (CurrentState == MenuMgr.MainMenu && Application.loadedLevel == 1)

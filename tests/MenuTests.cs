@@ -27,8 +27,9 @@ public class MenuTests : Play
         Assert.Contains("MenuEnemy", Screen);
         Do("click Main OnLevelButton");
         Assert.Equal("Levels", Panel);
-        Do("press Escape");
+        Do("hold Escape 3");
         Assert.Equal("Main", Panel);
+        Assert.False(Engine.QuitRequested);
         Assert.DoesNotContain("MenuEnemy", Screen);
         Do("click Main OnOptionButton");
         Assert.Equal("Options", Panel);
