@@ -107,7 +107,8 @@ public class SaveData
 		{
 			output += item.Key + ":" + item.Value + ":";
 		}
-		output = output.TrimEnd(new char[] { ':' });
+		if (output.Length > 0)
+			output = output.Remove(output.Length - 1);
 		return output;
 	}
 

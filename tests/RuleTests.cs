@@ -9,6 +9,7 @@ public class RuleTests : Play
     {
         SaveData.SetInt("m", 5);
         SaveData.SetFloat("snd", 0.5f);
+        SaveData.SetString("e", "");
         SaveData.Save();
         string code = PlayerPrefs.GetString("0");
         Assert.Matches("^[0-9]+$", code);
@@ -19,6 +20,7 @@ public class RuleTests : Play
         SaveData.Load();
         Assert.Equal(9, SaveData.GetInt("m", 0));
         Assert.Equal(0.5f, SaveData.GetFloat("snd", 1));
+        Assert.Equal("", SaveData.GetString("e"));
 
         PlayerPrefs.SetString("0", code.Substring(0, code.Length - 3));
         SaveData.Load();
