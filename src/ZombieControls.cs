@@ -86,6 +86,7 @@ public class ZombieControls : MonoBehaviour
 		entity.Move = Vector2.zero;
 
 		if (entity.Health <= 0) {
+				if (state == ZombieState.Dead) return;
 				state = ZombieState.Dead;
 			}else{
 				int power = PowerUp();

@@ -75,6 +75,7 @@ public class LevelTests : Play
         Assert.Equal("Dead", LayerMask.LayerToName(zombie.gameObject.layer));
         Do("frames 50");
         Assert.True(Game.Instance.Humans[2] == null);
+        Assert.Single(Printed.Split('\n'), line => line.StartsWith("play Die"));
     }
 
     [Fact]
