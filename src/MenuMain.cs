@@ -39,11 +39,11 @@ public class MenuMain : MonoBehaviour
 
         if (playIntro)
         {
-            StartCoroutine(FirstInro());
+            StartCoroutine(FirstIntro());
         }
         else
         {
-            StartCoroutine(Inro());
+            StartCoroutine(Intro());
         }
     }
 
@@ -51,7 +51,7 @@ public class MenuMain : MonoBehaviour
     /// The long intro plays only the first time the menu opens. It staggers title, subtitle and
     /// buttons one second apart, so the buttons appear after about 3 seconds.
     /// </summary>
-    private IEnumerator FirstInro()
+    private IEnumerator FirstIntro()
     {
         Enemy.SetActive(true);
         Player.SetActive(true);
@@ -90,7 +90,7 @@ public class MenuMain : MonoBehaviour
     /// The short intro hides the enemy, resets the player's position and plays all animations
     /// together after half a second.
     /// </summary>
-    private IEnumerator Inro()
+    private IEnumerator Intro()
     {
         Enemy.SetActive(false);
         Player.SetActive(true);

@@ -17,10 +17,10 @@ public class MenuReward : MonoBehaviour
 
     private void StartUp(bool playIntro)
     {
-		StartCoroutine(Inro());
+		StartCoroutine(Intro());
 	}
 
-	private IEnumerator Inro()
+	private IEnumerator Intro()
 	{
 		// The continue button is hidden until the reward is banked, so leaving early cannot skip
 		// the save.
