@@ -11,9 +11,9 @@ public class AnimEvent : MonoBehaviour
 	/// </summary>
 	void Shoot()
     {
-        Entity mEntity = Game.FindInParents<Entity>(gameObject);
+        Entity shooter = Game.FindInParents<Entity>(gameObject);
 
-        Entity target = Game.Instance.FindTarget(mEntity);
+        Entity target = Game.Instance.FindTarget(shooter);
 
         SoundMgr.Instance.PlaySFX(SoundID.Shoot);
 
@@ -23,10 +23,10 @@ public class AnimEvent : MonoBehaviour
         
         RaycastHit2D hit;
 
-        float y = Game.Instance.GetMidPoint(mEntity.gameObject, target.gameObject);
+        float y = Game.Instance.GetMidPoint(shooter.gameObject, target.gameObject);
 
-        Vector2 from = new Vector2(mEntity.transform.position.x, y);
-        Vector2 to = from + mEntity.Facing * 100.0f;
+        Vector2 from = new Vector2(shooter.transform.position.x, y);
+        Vector2 to = from + shooter.Facing * 100.0f;
 
         Debug.DrawLine(from, to, Color.red);
 
@@ -34,34 +34,34 @@ public class AnimEvent : MonoBehaviour
         // in between blocks the shot.
         hit = Physics2D.Linecast(from, to, Game.ZombieMask | Game.PlayerMask | Game.DefaultMask );
 
-        Entity t_Entity  = null;
+        Entity hitEntity  = null;
         if (hit.collider != null)
         {
-            t_Entity = hit.collider.GetComponent<Entity>();
+            hitEntity = hit.collider.GetComponent<Entity>();
         }
 
-        if (t_Entity != null)
+        if (hitEntity != null)
         {
             float damage = Damage;
 
-            if (t_Entity.gameObject.layer == LayerMask.NameToLayer("Zombie"))
+            if (hitEntity.gameObject.layer == LayerMask.NameToLayer("Zombie"))
             {
                 // Zombies take a fifth of the damage, e.g. Damage 10 deals 2.
                 damage *= 0.2f;
             }
 
-            t_Entity.DoDamage(mEntity, damage);
+            hitEntity.DoDamage(shooter, damage);
             SoundMgr.Instance.PlaySFX(SoundID.Hit);
 
-            Vector2 impactForce = mEntity.Facing * ImpactForce;
+            Vector2 impactForce = shooter.Facing * ImpactForce;
 
-            Vector2 position = t_Entity.transform.position;
+            Vector2 position = hitEntity.transform.position;
             position += Vector2.up;
 
 
             // Force is applied at the ray's hit point, so an off-centre hit can also spin the
             // body.
-            t_Entity.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(impactForce, hit.point);
+            hitEntity.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(impactForce, hit.point);
         } 
 
         return;

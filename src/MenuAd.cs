@@ -29,7 +29,7 @@ public class MenuAd : MonoBehaviour {
                 // by 3.
                 Game.Instance.AdFriendlyCount--;
 
-                int startCount = 0;
+                int addedCount = 0;
                 // Seeding with the current slots stops two slots choosing the same level; -1
                 // entries also land in the list but no level has that index.
                 System.Collections.Generic.List<int> ignoreList = new System.Collections.Generic.List<int>(Game.Instance.LastLevelTreasure);
@@ -38,16 +38,16 @@ public class MenuAd : MonoBehaviour {
                     // Fills each empty slot with a random unused level from index 3 up; it loops
                     // until a free index is found.
                     while (Game.Instance.LastLevelTreasure[i] == -1) {
-                        int r2 = Random.Range(3, Application.levelCount);
-                        if (!ignoreList.Contains(r2)) {
-                            ignoreList.Add(r2);
-                            Game.Instance.LastLevelTreasure[i] = r2;
+                        int level = Random.Range(3, Application.levelCount);
+                        if (!ignoreList.Contains(level)) {
+                            ignoreList.Add(level);
+                            Game.Instance.LastLevelTreasure[i] = level;
                             SaveData.SetInt("llt" + i.ToString(), Game.Instance.LastLevelTreasure[i]);
-                            ++startCount;
+                            ++addedCount;
                         }
                     }
                 }
-                Debug.Log("Treasure Added " + startCount);
+                Debug.Log("Treasure Added " + addedCount);
                 break;
 
             case ShowResult.Skipped:

@@ -28,7 +28,7 @@ public class MenuLevelSelect : MonoBehaviour {
         }
 
 
-        int MaxLevel = SaveData.GetInt("lvl", 1);
+        int highestCleared = SaveData.GetInt("lvl", 1);
         // Scenes 0 and 1 are splash and level select, so button i opens scene i and shows number i
         // - 1.
         for(int i = 2; i < MaxLevels; ++i) {
@@ -51,7 +51,7 @@ public class MenuLevelSelect : MonoBehaviour {
 
             // Buttons up to one past the highest cleared index stay usable; with lvl 1 only scene
             // 2 can be played.
-            if (i > MaxLevel + 1 && go != null)
+            if (i > highestCleared + 1 && go != null)
                 go.GetComponent<Button>().interactable = false;
         }
     }

@@ -58,27 +58,27 @@ public class MenuMain : MonoBehaviour
 
         yield return new WaitForSeconds(1.0f);
 
-        Animation ts = Title.GetComponent<Animation>();
-        ts.Play();
+        Animation anim = Title.GetComponent<Animation>();
+        anim.Play();
 
         yield return new WaitForSeconds(1.0f);
 
-        ts = SubTitle.GetComponent<Animation>();
-        ts.Play();
+        anim = SubTitle.GetComponent<Animation>();
+        anim.Play();
 
         yield return new WaitForSeconds(1.0f);
 
-        ts = GoogleButton.GetComponent<Animation>();
-        ts.Play();
+        anim = GoogleButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = PlayButton.GetComponent<Animation>();
-        ts.Play();
+        anim = PlayButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = OptionButton.GetComponent<Animation>();
-        ts.Play();
+        anim = OptionButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = StoreButton.GetComponent<Animation>();
-        ts.Play();
+        anim = StoreButton.GetComponent<Animation>();
+        anim.Play();
 
         if (Game.Instance.HasTreasure && Advertisement.IsReady("rewardedVideoZone"))
         {
@@ -98,23 +98,23 @@ public class MenuMain : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        Animation ts = GoogleButton.GetComponent<Animation>();
-        ts.Play();
+        Animation anim = GoogleButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = PlayButton.GetComponent<Animation>();
-        ts.Play();
+        anim = PlayButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = OptionButton.GetComponent<Animation>();
-        ts.Play();
+        anim = OptionButton.GetComponent<Animation>();
+        anim.Play();
 
-        ts = Title.GetComponent<Animation>();
-        ts.Play();
+        anim = Title.GetComponent<Animation>();
+        anim.Play();
 
-        ts = SubTitle.GetComponent<Animation>();
-        ts.Play();
+        anim = SubTitle.GetComponent<Animation>();
+        anim.Play();
 
-        ts = StoreButton.GetComponent<Animation>();
-        ts.Play();
+        anim = StoreButton.GetComponent<Animation>();
+        anim.Play();
 
         if (Game.Instance.HasTreasure && Advertisement.IsReady("rewardedVideoZone"))
         {

@@ -28,8 +28,8 @@ public class MenuReward : MonoBehaviour
 		CoinBurst.gameObject.SetActive(false);
 		CoinBurst.Stop();
 		
-		Animation ts = RewardBox.GetComponent<Animation>();
-        ts.Play();
+		Animation anim = RewardBox.GetComponent<Animation>();
+        anim.Play();
 		
 		Money.text = Game.Instance.Money.ToString("N0");
 

@@ -85,13 +85,13 @@ public class MenuStore : MonoBehaviour
         Title.text = Game.Instance.OutfitList[CurrentIndex].Name;
         Details.text = Game.Instance.OutfitList[CurrentIndex].DetailText;
 
-        Outfit temp = null;
+        Outfit outfit = null;
 
-        temp = Game.Instance.OutfitList[CurrentIndex];
-        Head.sprite = temp.Head;
-        Mouth.sprite = temp.Mouth;
-        EyeLeft.sprite = temp.Eye;
-        EyeRight.sprite = temp.Eye;
+        outfit = Game.Instance.OutfitList[CurrentIndex];
+        Head.sprite = outfit.Head;
+        Mouth.sprite = outfit.Mouth;
+        EyeLeft.sprite = outfit.Eye;
+        EyeRight.sprite = outfit.Eye;
         // The cost text is set only for locked pieces, because unlocked pieces hide the buy
         // button.
         if (Game.Instance.OutfitList[CurrentIndex].HeadUnlocked)
@@ -106,9 +106,9 @@ public class MenuStore : MonoBehaviour
             HeadUseButton.SetActive(false);
         }
 
-        temp = Game.Instance.OutfitList[CurrentIndex];
-        HandLeft.sprite = temp.Hand;
-        HandRight.sprite = temp.Hand;
+        outfit = Game.Instance.OutfitList[CurrentIndex];
+        HandLeft.sprite = outfit.Hand;
+        HandRight.sprite = outfit.Hand;
         if (Game.Instance.OutfitList[CurrentIndex].HandsUnlocked)
         {
             HandsBuyButton.SetActive(false);
@@ -121,9 +121,9 @@ public class MenuStore : MonoBehaviour
             HandsUseButton.SetActive(false);
         }
 
-        temp = Game.Instance.OutfitList[CurrentIndex];
-        FootLeft.sprite = temp.Foot;
-        FootRight.sprite = temp.Foot;
+        outfit = Game.Instance.OutfitList[CurrentIndex];
+        FootLeft.sprite = outfit.Foot;
+        FootRight.sprite = outfit.Foot;
         if (Game.Instance.OutfitList[CurrentIndex].FeetUnlocked)
         {
             FeetBuyButton.SetActive(false);
@@ -136,8 +136,8 @@ public class MenuStore : MonoBehaviour
             FeetUseButton.SetActive(false);
         }
 
-        temp = Game.Instance.OutfitList[CurrentIndex];
-        Body.sprite = temp.Body;
+        outfit = Game.Instance.OutfitList[CurrentIndex];
+        Body.sprite = outfit.Body;
         if (Game.Instance.OutfitList[CurrentIndex].BodyUnlocked)
         {
             BodyBuyButton.SetActive(false);
@@ -205,12 +205,12 @@ public class MenuStore : MonoBehaviour
 
         // The next scene is the next build index. After the last scene, play returns to scene 1
         // with the level menu.
-        int CurrentLevel = Application.loadedLevel + 1;
+        int nextLevel = Application.loadedLevel + 1;
 
         Save();
         SaveData.Save();
 
-        if (CurrentLevel >= Application.levelCount)
+        if (nextLevel >= Application.levelCount)
         {
             Application.LoadLevel(1);
             MenuMgr.ActivateState(MenuMgr.LevelMenu);
@@ -220,7 +220,7 @@ public class MenuStore : MonoBehaviour
         }
         else
         {
-            Application.LoadLevel(CurrentLevel);
+            Application.LoadLevel(nextLevel);
             MenuMgr.ActivateState(MenuMgr.MainMenu);
             MenuMgr.Close();
         }

@@ -26,41 +26,41 @@ public class OutfitSwitcher : MonoBehaviour
     public void LoadOutfit()
     {
         int id = -1;
-        Outfit temp = null;
+        Outfit outfit = null;
 
         id = Game.Instance.CurOutfit.Head;
         // A negative id leaves that piece's current sprites unchanged. The id is used as an index
         // into OutfitList, so it must be less than its length.
         if (id >= 0)
         {
-            temp = Game.Instance.OutfitList[id];
-            Head.sprite = temp.Head;
-            Mouth.sprite = temp.Mouth;
-            EyeLeft.sprite = temp.Eye;
-            EyeRight.sprite = temp.Eye;
+            outfit = Game.Instance.OutfitList[id];
+            Head.sprite = outfit.Head;
+            Mouth.sprite = outfit.Mouth;
+            EyeLeft.sprite = outfit.Eye;
+            EyeRight.sprite = outfit.Eye;
         }
 
         id = Game.Instance.CurOutfit.Hands;
         if (id >= 0)
         {
-            temp = Game.Instance.OutfitList[id];
-            HandLeft.sprite = temp.Hand;
-            HandRight.sprite = temp.Hand;
+            outfit = Game.Instance.OutfitList[id];
+            HandLeft.sprite = outfit.Hand;
+            HandRight.sprite = outfit.Hand;
         }
 
         id = Game.Instance.CurOutfit.Feet;
         if (id >= 0)
         {
-            temp = Game.Instance.OutfitList[id];
-            FootLeft.sprite = temp.Foot;
-            FootRight.sprite = temp.Foot;
+            outfit = Game.Instance.OutfitList[id];
+            FootLeft.sprite = outfit.Foot;
+            FootRight.sprite = outfit.Foot;
         }
 
         id = Game.Instance.CurOutfit.Body;
         if (id >= 0)
         {
-            temp = Game.Instance.OutfitList[id];
-            Body.sprite = temp.Body;
+            outfit = Game.Instance.OutfitList[id];
+            Body.sprite = outfit.Body;
         }
     }
 }

@@ -34,8 +34,8 @@ public class ZombieControls : MonoBehaviour
 		
 		SoundMgr.Instance.PlaySFX(SoundID.Brains);
 
-		Animator GoArt = entity.Art.GetComponent<Animator>();
-		GoArt.SetBool("Zombie", true);
+		Animator anim = entity.Art.GetComponent<Animator>();
+		anim.SetBool("Zombie", true);
 		GetComponent<HumanSprites>().SetZombie();
 		
 		if (entity.uiHealthBar != null) {
