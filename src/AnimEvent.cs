@@ -55,10 +55,6 @@ public class AnimEvent : MonoBehaviour
 
             Vector2 impactForce = shooter.Facing * ImpactForce;
 
-            Vector2 position = hitEntity.transform.position;
-            position += Vector2.up;
-
-
             // Force is applied at the ray's hit point, so an off-centre hit can also spin the
             // body.
             hitEntity.gameObject.GetComponent<Rigidbody2D>().AddForceAtPosition(impactForce, hit.point);

@@ -21,14 +21,14 @@ public class DemoSplashLoad : MonoBehaviour {
 
     IEnumerator LoadLevel() {
         Color c = AlphaImage.color;
-        c.a = alpha; ;
+        c.a = alpha;
         AlphaImage.color = c;
         yield return new WaitForSeconds(1);
 
         // The exact comparison with 1 ends only because the clamp pins alpha at 1; the fade takes
         // about one second.
         while (alpha != 1) {
-            c.a = alpha; ;
+            c.a = alpha;
             AlphaImage.color = c;
             alpha += Time.deltaTime;
             alpha = Mathf.Clamp(alpha, 0, 1);

@@ -34,7 +34,6 @@ public class Entity : MonoBehaviour
     public bool isStarted;
 
     float jumpTime;
-    float HitTimer;
 
     Animator anim;
 

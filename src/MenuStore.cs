@@ -85,9 +85,7 @@ public class MenuStore : MonoBehaviour
         Title.text = Game.Instance.OutfitList[CurrentIndex].Name;
         Details.text = Game.Instance.OutfitList[CurrentIndex].DetailText;
 
-        Outfit outfit = null;
-
-        outfit = Game.Instance.OutfitList[CurrentIndex];
+        Outfit outfit = Game.Instance.OutfitList[CurrentIndex];
         Head.sprite = outfit.Head;
         Mouth.sprite = outfit.Mouth;
         EyeLeft.sprite = outfit.Eye;
@@ -106,7 +104,6 @@ public class MenuStore : MonoBehaviour
             HeadUseButton.SetActive(false);
         }
 
-        outfit = Game.Instance.OutfitList[CurrentIndex];
         HandLeft.sprite = outfit.Hand;
         HandRight.sprite = outfit.Hand;
         if (Game.Instance.OutfitList[CurrentIndex].HandsUnlocked)
@@ -121,7 +118,6 @@ public class MenuStore : MonoBehaviour
             HandsUseButton.SetActive(false);
         }
 
-        outfit = Game.Instance.OutfitList[CurrentIndex];
         FootLeft.sprite = outfit.Foot;
         FootRight.sprite = outfit.Foot;
         if (Game.Instance.OutfitList[CurrentIndex].FeetUnlocked)
@@ -136,7 +132,6 @@ public class MenuStore : MonoBehaviour
             FeetUseButton.SetActive(false);
         }
 
-        outfit = Game.Instance.OutfitList[CurrentIndex];
         Body.sprite = outfit.Body;
         if (Game.Instance.OutfitList[CurrentIndex].BodyUnlocked)
         {

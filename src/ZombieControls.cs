@@ -78,7 +78,7 @@ public class ZombieControls : MonoBehaviour
 		//Follow script sorting stuff
 		if(entity != null && entity.HealthBar != null && MyFollow == null)
 		{
-			MyFollow = entity.HealthBar.GetComponent<Follow>() as Follow;
+			MyFollow = entity.HealthBar.GetComponent<Follow>();
 			MyFollow.offset.y = 105;
 		}
 		
@@ -99,7 +99,7 @@ public class ZombieControls : MonoBehaviour
 		
 		switch (state) {
 		case (ZombieState.Patrol):
-			Vector2 p = (Vector2)transform.position;
+			Vector2 p = transform.position;
 			// Checks just ahead at mid-height against layer mask 1 only, and turns around on a
 			// hit.
 			if(Physics2D.Raycast(p + Vector2.up * 0.35f, entity.Facing, 0.52f, 1))
