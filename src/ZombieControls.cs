@@ -100,9 +100,9 @@ public class ZombieControls : MonoBehaviour
 		switch (state) {
 		case (ZombieState.Patrol):
 			Vector2 p = transform.position;
-			// Checks just ahead at mid-height against layer mask 1 only, and turns around on a
-			// hit.
-			if(Physics2D.Raycast(p + Vector2.up * 0.35f, entity.Facing, 0.52f, 1))
+			// Checks just ahead at mid-height against the default layer only, and turns around on
+			// a hit.
+			if(Physics2D.Raycast(p + Vector2.up * 0.35f, entity.Facing, 0.52f, Game.DefaultMask))
 			{
 				entity.Facing.x *= -1;
 			}
